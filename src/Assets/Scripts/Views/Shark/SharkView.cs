@@ -1,0 +1,9 @@
+using Survival.Ai.Enemy;
+using UnityEngine;
+
+namespace Survival.Ai.Shark {
+    public class SharkView: BaseDamageableView
+    {
+
+    }
+}
