@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Setting.Models;
 using Things.Models;
-using Setting.Signals;
 using Statistics.Signals;
 using Survival.Components;
 using Survival.Controllers;

@@ -7,7 +7,6 @@ using Spreadsheets.Stepables;
 using Survival;
 using Survival.Signals;
 using Survival.Windows;
-using Acme.Ioc;
 using UnityEngine;
 using IUid = Acme.Codebase.Interfaces.IUid;
 

@@ -25,6 +25,7 @@ namespace Survival.Ai.Enemy
 
         public void OnDie()
         {
+            Destroy(gameObject);
         }
     }
 }

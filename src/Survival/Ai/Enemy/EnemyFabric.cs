@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Ai.Enemy.ZombieAI;
-using DefaultNamespace.Survival.Ai.Enemy.ZombieAI.State;
 using UnityEngine;
 using Zenject;
 

@@ -1,6 +1,5 @@
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Ai.Enemy.Interfaces;
-using Setting.Controllers;
 using Survival.Ai;
 using Survival.Ai.Enemy;
 using UnityEngine;

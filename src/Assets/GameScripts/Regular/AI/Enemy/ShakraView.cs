@@ -4,7 +4,6 @@ using System.Linq;
 using DefaultNamespace.Survival.Ai.Enemy;
 using DefaultNamespace.Survival.Ai.Enemy.Interfaces;
 using DG.Tweening;
-using Setting.Controllers;
 using Spreadsheets.Stepables;
 using Survival.Ai.Enemy;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using DefaultNamespace.Survival.Ai.Enemy.Interfaces;
-using DefaultNamespace.Survival.Ai.Enemy.Interfaces.Marker;
-using DigitalRubyShared;
-using Markers.Model;
 using Markers.Signals;
 using Survival.Ai.Raft;
 using UnityEngine;

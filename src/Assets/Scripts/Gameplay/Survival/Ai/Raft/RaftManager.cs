@@ -51,6 +51,9 @@ namespace Survival.Ai.Raft
         //Listener for quests
         public void Initialiaze(string questName)
         {
+            _raft.Initialiaze(_player.transform.position);
+            AddEnemyOnRaft();
+            _raft.Move(OnMoved);
         }
 
         private void OnSharkDamage(string name, int damage)

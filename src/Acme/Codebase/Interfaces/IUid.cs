@@ -1,0 +1,7 @@
+namespace Acme.Codebase.Interfaces
+{
+    public interface IUid
+    {
+        string Uid { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DamageSystem.Interfaces
+{
+    public interface IDamage
+    {
+        void OnDamage();
+        void OnDie();
+    }
+}

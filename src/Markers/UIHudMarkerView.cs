@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Markers
+{
+    public class UIHudMarkerView : MonoBehaviour
+    {
+    }
+}

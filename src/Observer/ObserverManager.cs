@@ -1,0 +1,6 @@
+namespace Observer
+{
+    public class ObserverManager
+    {
+    }
+}

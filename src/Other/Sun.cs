@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Other
+{
+    public class Sun : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Spreadsheets.Stepables
+{
+    public interface IStepable
+    {
+        bool IsPaused { get; }
+        void Step();
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Statistics.Models
+{
+    [Serializable]
+    public class StatisticEntry
+    {
+        public double Total;
+    }
+}

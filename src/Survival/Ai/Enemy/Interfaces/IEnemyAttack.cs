@@ -1,0 +1,6 @@
+namespace Survival.Ai.Enemy.Interfaces
+{
+    public interface IEnemyAttack
+    {
+    }
+}

@@ -1,0 +1,14 @@
+namespace DefaultNamespace.Survival.Ai.Enemy
+{
+    public enum TypeManager
+    {
+        ZombieTutorial,
+        Shark
+    }
+
+    public enum TypeEndAction
+    {
+        Done = 0,
+        Fail
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Survival.Views.UIPanels
+{
+    public class UIHudBeltPanel : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Survival.Views
+{
+    public class UIUpdatesAnnounceView : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Survival.Views.UIView
+{
+    public class UIHpAlertView : MonoBehaviour
+    {
+    }
+}

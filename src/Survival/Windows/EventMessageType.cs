@@ -1,0 +1,9 @@
+namespace Survival.Windows
+{
+    public enum EventMessageType
+    {
+        Start,
+        Finish,
+        Timer
+    }
+}

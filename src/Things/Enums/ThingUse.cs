@@ -1,0 +1,12 @@
+namespace Things.Enums
+{
+    public enum ThingUse
+    {
+        None,
+        Pickaxe,
+        Spear,
+        FishingRod,
+        Hook,
+        MetalHook
+    }
+}

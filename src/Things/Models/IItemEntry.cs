@@ -1,0 +1,8 @@
+namespace Things.Models
+{
+    public interface IItemEntry
+    {
+        string Uid { get; }
+        int Count { get; }
+    }
+}

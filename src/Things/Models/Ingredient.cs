@@ -1,0 +1,11 @@
+using System;
+
+namespace Things.Models
+{
+    [Serializable]
+    public class Ingredient
+    {
+        public ThingType Thing;
+        public int Amount;
+    }
+}

@@ -1,0 +1,6 @@
+using Zenject;
+
+namespace Tutorial
+{
+    public class TutorialStepDone : Signal<TutorialStepDone, string> { }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Tutorial
+{
+    public class UITutorialView : MonoBehaviour
+    {
+        public static bool IsStart;
+    }
+}
