@@ -15,7 +15,7 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal Ease ease = Ease.OutQuad;
         internal bool killed, done, started, nested;
-        internal float born = Time.time;
+        internal int born = Time.frameCount;
 
         internal abstract bool Alive { get; }
 
@@ -139,7 +139,7 @@ namespace DG.Tweening
             {
                 if (t.killed || t.done || t.nested || !t.Alive)
                     Tweens.Remove(t);
-                else if (t.born < Time.time && t.Advance(dt) >= 0)
+                else if (t.born != Time.frameCount && t.Advance(dt) >= 0)
                     Tweens.Remove(t);
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine engine API (not served by any registry): Camera, Canvas, Animator, AudioSource, AudioClip, Sprite, Handheld, Time, Screen, Debug, Gizmos, Application and the inspector attributes. Animator, AudioSource and Handheld keep what they are given so a run can read it.
+// Stand-in for Unity's UnityEngine engine API (not served by any registry): Camera, Canvas, Animator, AudioSource, AudioClip, Sprite, Handheld, Time, Screen, Debug, Gizmos, Application, inspector attributes. Animator, AudioSource and Handheld keep what they are given for a run to read.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,39 +9,33 @@ namespace UnityEngine;
 public class Camera : Behaviour
 {
     public float fieldOfView = 60f;
-    public static Camera main => World.objects.Where(g => g.IsLive && g.CompareTag("MainCamera"))
-        .SelectMany(g => g.comps).OfType<Camera>().FirstOrDefault(c => c.enabled);
-
-    // From the camera's position through the screen point; the centre is the camera's forward (vertical field of view).
+    public static Camera main => World.objects.Where(g => g.IsLive && g.CompareTag("MainCamera")).SelectMany(g => g.comps).OfType<Camera>().FirstOrDefault(c => c.enabled);
+    // From the camera through the screen point: the centre goes along its forward, others tilt by the vertical field of view.
     public Ray ScreenPointToRay(Vector3 pos)
     {
-        float half = Screen.height / 2f, tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-        var local = new Vector3((pos.x - Screen.width / 2f) / half * tan, (pos.y - half) / half * tan, 1f);
-        return new Ray(transform.position, transform.rotation * local);
+        float h = Screen.height / 2f, tan = (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+        return new Ray(transform.position, transform.rotation * new Vector3((pos.x - Screen.width / 2f) / h * tan, (pos.y - h) / h * tan, 1f));
     }
 }
 
-/// <summary>UI root: holds UI elements in its hierarchy; draws nothing here.</summary>
+// The UI root: its UI elements live under it; nothing is drawn.
 public class Canvas : Behaviour { }
 
 public class Animator : Behaviour
 {
-    [NonSerialized] readonly Dictionary<string, bool> bools = new();
-    [NonSerialized] readonly Dictionary<string, int> ints = new();
-    [NonSerialized] readonly Dictionary<string, float> floats = new();
-    /// <summary>Not Unity's: every SetTrigger and Play call, in order, for a run to read.</summary>
+    [NonSerialized] readonly Dictionary<string, object> values = new();
+    // Not Unity's, for a run to read: every SetTrigger and Play, in order, and the state last played.
     [NonSerialized] public readonly List<string> Triggers = new(), Played = new();
-    /// <summary>Not Unity's: the state last given to Play.</summary>
     [field: NonSerialized] public string CurrentState { get; private set; }
-
-    public void SetBool(string name, bool value) => bools[name] = value;
-    public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v; // a trigger reads as a bool, as in Unity
-    public void SetInteger(string name, int value) => ints[name] = value;
-    public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
-    public void SetFloat(string name, float value) => floats[name] = value;
-    public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-    public void SetTrigger(string name) { bools[name] = true; Triggers.Add(name); }
-    public void ResetTrigger(string name) => bools[name] = false;
+    T Get<T>(string name) => values.TryGetValue(name, out var v) && v is T t ? t : default;
+    public void SetBool(string name, bool value) => values[name] = value;
+    public bool GetBool(string name) => Get<bool>(name); // a set trigger reads true, as in Unity
+    public void SetInteger(string name, int value) => values[name] = value;
+    public int GetInteger(string name) => Get<int>(name);
+    public void SetFloat(string name, float value) => values[name] = value;
+    public float GetFloat(string name) => Get<float>(name);
+    public void SetTrigger(string name) { values[name] = true; Triggers.Add(name); }
+    public void ResetTrigger(string name) => values[name] = false;
     public void Play(string stateName) { CurrentState = stateName; Played.Add(stateName); }
 }
 
@@ -54,14 +48,12 @@ public class AudioSource : Behaviour
     public bool loop;
     public float volume = 1f;
     [field: NonSerialized] public bool isPlaying { get; private set; }
-    /// <summary>Not Unity's: paused by Pause().</summary>
+    // Not Unity's, for a run to read: paused by Pause(), how often Play() ran, the clips given to PlayOneShot.
     [field: NonSerialized] public bool Paused { get; private set; }
-    /// <summary>Not Unity's: clips given to PlayOneShot, in order; and how often Play() was called.</summary>
-    [NonSerialized] public readonly List<AudioClip> OneShots = new();
     [field: NonSerialized] public int PlayCount { get; private set; }
-
+    [NonSerialized] public readonly List<AudioClip> OneShots = new();
     public void Play() { isPlaying = true; Paused = false; PlayCount++; }
-    public void Stop() { isPlaying = false; Paused = false; }
+    public void Stop() => isPlaying = Paused = false;
     public void Pause() { if (isPlaying) { isPlaying = false; Paused = true; } }
     public void UnPause() { if (Paused) { isPlaying = true; Paused = false; } }
     public void PlayOneShot(AudioClip clip) => OneShots.Add(clip);
@@ -69,8 +61,7 @@ public class AudioSource : Behaviour
 
 public static class Handheld
 {
-    /// <summary>Not Unity's: how often Vibrate was called since the world was loaded.</summary>
-    public static int VibrateCount { get; internal set; }
+    public static int VibrateCount { get; internal set; } // not Unity's: calls since the world was loaded
     public static void Vibrate() => VibrateCount++;
 }
 
@@ -97,38 +88,24 @@ public static class Debug
 
 public static class Gizmos
 {
-    /// <summary>Editor-only drawing in Unity: nothing to draw here, does nothing.</summary>
-    public static void DrawSphere(Vector3 center, float radius) { }
+    public static void DrawSphere(Vector3 center, float radius) { } // editor drawing in Unity: nothing to do here
 }
 
 public static class Application
 {
     static string path = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
-    /// <summary>A folder (created when asked for); the host may set another.</summary>
-    public static string persistentDataPath { get { Directory.CreateDirectory(path); return path; } set => path = value; }
+    public static string persistentDataPath { get { Directory.CreateDirectory(path); return path; } set => path = value; } // the host may set it
     public static bool isPlaying => true;
 }
 
 [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) => this.header = header; }
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) => this.tooltip = tooltip; }
-[AttributeUsage(AttributeTargets.Field)]
-public sealed class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public sealed class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() : this(8f) { } public SpaceAttribute(float height) => this.height = height; }
-[AttributeUsage(AttributeTargets.Class)]
-public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute(string header) : Attribute { public readonly string header = header; }
+[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute(string tooltip) : Attribute { public readonly string tooltip = tooltip; }
+[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute(float min, float max) : Attribute { public readonly float min = min, max = max; }
+[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute(float height) : Attribute { public readonly float height = height; public SpaceAttribute() : this(8f) { } }
+[AttributeUsage(AttributeTargets.Class)] public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } public string fileName { get; set; } public int order { get; set; } }
 [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-/// <summary>AddComponent adds the required components first when missing.</summary>
-[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
-public sealed class RequireComponent : Attribute
-{
-    public Type m_Type0, m_Type1, m_Type2;
-    public RequireComponent(Type requiredComponent) => m_Type0 = requiredComponent;
-    public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) => m_Type1 = requiredComponent2;
-    public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) => m_Type2 = requiredComponent3;
-}
-
+// AddComponent adds the required components first when they are missing.
+[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+public sealed class RequireComponent(Type t0, Type t1 = null, Type t2 = null) : Attribute { public Type m_Type0 = t0, m_Type1 = t1, m_Type2 = t2; }

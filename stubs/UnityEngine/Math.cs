@@ -11,14 +11,10 @@ public struct Vector3
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
     public Vector3(float x, float y) : this(x, y, 0f) { }
-    public static Vector3 zero => new(0, 0, 0);
-    public static Vector3 one => new(1, 1, 1);
-    public static Vector3 up => new(0, 1, 0);
-    public static Vector3 down => new(0, -1, 0);
-    public static Vector3 forward => new(0, 0, 1);
-    public static Vector3 back => new(0, 0, -1);
-    public static Vector3 left => new(-1, 0, 0);
-    public static Vector3 right => new(1, 0, 0);
+    public static Vector3 zero => new(0, 0, 0); public static Vector3 one => new(1, 1, 1);
+    public static Vector3 up => new(0, 1, 0); public static Vector3 down => new(0, -1, 0);
+    public static Vector3 forward => new(0, 0, 1); public static Vector3 back => new(0, 0, -1);
+    public static Vector3 left => new(-1, 0, 0); public static Vector3 right => new(1, 0, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -150,31 +146,22 @@ public struct Quaternion
 public static class Mathf
 {
     public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
-    public static int Abs(int v) => Math.Abs(v);
-    public static float Abs(float v) => Math.Abs(v);
-    public static int Min(params int[] v) => v.Length == 0 ? 0 : v.Min();
-    public static float Min(params float[] v) => v.Length == 0 ? 0 : v.Min();
-    public static int Max(params int[] v) => v.Length == 0 ? 0 : v.Max();
-    public static float Max(params float[] v) => v.Length == 0 ? 0 : v.Max();
-    public static int Min(int a, int b) => Math.Min(a, b);
-    public static float Min(float a, float b) => Math.Min(a, b);
-    public static int Max(int a, int b) => Math.Max(a, b);
-    public static float Max(float a, float b) => Math.Max(a, b);
-    public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
-    public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+    public static int Abs(int v) => Math.Abs(v); public static float Abs(float v) => Math.Abs(v);
+    public static int Min(int a, int b) => Math.Min(a, b); public static float Min(float a, float b) => Math.Min(a, b);
+    public static int Max(int a, int b) => Math.Max(a, b); public static float Max(float a, float b) => Math.Max(a, b);
+    public static int Min(params int[] v) => v.Length == 0 ? 0 : v.Min(); public static float Min(params float[] v) => v.Length == 0 ? 0 : v.Min();
+    public static int Max(params int[] v) => v.Length == 0 ? 0 : v.Max(); public static float Max(params float[] v) => v.Length == 0 ? 0 : v.Max();
+    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+    public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
     public static float MoveTowards(float current, float target, float maxDelta) =>
         Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-    public static float Round(float f) => (float)Math.Round(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int CeilToInt(float f) => (int)Math.Ceiling(f);
+    public static float Sqrt(float f) => (float)Math.Sqrt(f); public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+    public static float Sin(float f) => (float)Math.Sin(f); public static float Cos(float f) => (float)Math.Cos(f);
+    public static float Round(float f) => (float)Math.Round(f); public static int RoundToInt(float f) => (int)Math.Round(f);
+    public static int FloorToInt(float f) => (int)Math.Floor(f); public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
     public static float Sign(float f) => f >= 0f ? 1f : -1f;
     public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
@@ -199,11 +186,7 @@ public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color red => new(1, 0, 0);
-    public static Color green => new(0, 1, 0);
-    public static Color blue => new(0, 0, 1);
-    public static Color white => new(1, 1, 1);
-    public static Color black => new(0, 0, 0);
+    public static Color red => new(1, 0, 0); public static Color green => new(0, 1, 0); public static Color blue => new(0, 0, 1);
+    public static Color white => new(1, 1, 1); public static Color black => new(0, 0, 0); public static Color clear => new(0, 0, 0, 0);
     public static Color yellow => new(1f, 0.92156863f, 0.015686275f);
-    public static Color clear => new(0, 0, 0, 0);
 }

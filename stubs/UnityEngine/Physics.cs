@@ -17,8 +17,7 @@ public class SphereCollider : Collider
     internal override float Radius => radius;
 }
 
-[Flags]
-public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
 public class CharacterController : Collider
 {
@@ -27,18 +26,16 @@ public class CharacterController : Collider
     public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
 }
 
-public class Collision
+public class Collision(Collider collider) // the constructor is the host's: Unity makes these itself
 {
-    public Collision(Collider collider) { this.collider = collider; } // host entry: Unity makes these itself
-    public Collider collider { get; }
+    public Collider collider { get; } = collider;
     public GameObject gameObject => collider?.gameObject;
 }
 
-public struct Ray
+public struct Ray(Vector3 origin, Vector3 direction)
 {
-    Vector3 dir;
-    public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
-    public Vector3 origin { get; set; }
+    Vector3 dir = direction.normalized;
+    public Vector3 origin { get; set; } = origin;
     public Vector3 direction { get => dir; set => dir = value.normalized; }
     public Vector3 GetPoint(float distance) => origin + dir * distance;
 }
@@ -55,54 +52,42 @@ public struct RaycastHit
 public struct LayerMask
 {
     [SerializeField] int m_Mask;
-    static readonly string[] names = new string[32];
-    static LayerMask()
-    {
-        names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
-    }
+    static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
+    static readonly List<string> added = new();
     public int value { get => m_Mask; set => m_Mask = value; }
     public static implicit operator int(LayerMask mask) => mask.m_Mask;
-    public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
-
-    // Unknown names are registered on the next free layer from 8 on, in the order first asked (-1 when all are taken).
+    public static implicit operator LayerMask(int mask) => new() { m_Mask = mask };
+    // Unity's built-in names, then each new name on the next free layer from 8, in the order first asked (-1 past 31).
     public static int NameToLayer(string layerName)
     {
-        lock (names)
+        lock (added)
         {
             int i = Array.IndexOf(names, layerName);
             if (i >= 0) return i;
-            for (i = 8; i < 32; i++) if (names[i] == null) { names[i] = layerName; return i; }
-            return -1;
+            if (!added.Contains(layerName) && added.Count < 24) added.Add(layerName);
+            i = added.IndexOf(layerName);
+            return i < 0 ? -1 : 8 + i;
         }
     }
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-    public static int GetMask(params string[] layerNames)
-    {
-        int mask = 0;
-        foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-        return mask;
-    }
+    public static string LayerToName(int layer) => layer is >= 0 and < 8 ? names[layer] ?? "" : layer - 8 < added.Count && layer >= 8 ? added[layer - 8] : "";
+    public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 }
 
 public static class Physics
 {
-    static IEnumerable<Collider> Colliders(int layerMask) =>
-        World.objects.Where(g => g.IsLive && (layerMask & (1 << g.layer)) != 0)
-            .SelectMany(g => g.comps).OfType<Collider>().Where(c => c.enabled).ToList();
+    static List<Collider> Colliders(int layerMask) => World.objects.Where(g => g.IsLive && (layerMask & 1 << g.layer) != 0)
+        .SelectMany(g => g.comps).OfType<Collider>().Where(c => c.enabled).ToList();
 
-    public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-        Cast(ray, 0f, out hit, maxDistance, layerMask);
+    public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) => Cast(ray, 0f, out hit, maxDistance, layerMask);
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
         Cast(new Ray(origin, direction), 0f, out hit, maxDistance, layerMask);
-    public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-        Cast(ray, radius, out hit, maxDistance, layerMask);
+    public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) => Cast(ray, radius, out hit, maxDistance, layerMask);
     public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
         Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask);
-
     public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
         Colliders(layerMask).Where(c => Vector3.Distance(c.transform.position, position) <= c.Radius + radius).ToArray();
 
-    // Nearest sphere (grown by the cast's radius) that the ray enters within maxDistance; a start inside hits at 0.
+    // The nearest sphere, grown by the cast's radius, that the ray enters within maxDistance; a ray starting inside hits at 0.
     static bool Cast(Ray ray, float castRadius, out RaycastHit hit, float maxDistance, int layerMask)
     {
         hit = default;
@@ -110,19 +95,16 @@ public static class Physics
         foreach (var c in Colliders(layerMask))
         {
             Vector3 center = c.transform.position, oc = center - ray.origin;
-            float r = c.Radius + castRadius, t;
-            if (oc.sqrMagnitude <= r * r) t = 0f;
-            else
+            float r = c.Radius + castRadius, b = Vector3.Dot(oc, ray.direction), d2 = oc.sqrMagnitude - b * b, t = 0f;
+            if (oc.sqrMagnitude > r * r)
             {
-                float b = Vector3.Dot(oc, ray.direction), d2 = oc.sqrMagnitude - b * b;
                 if (b < 0f || d2 > r * r) continue;
                 t = b - Mathf.Sqrt(r * r - d2);
             }
             if (t > maxDistance || t >= best) continue;
-            best = t;
-            var at = ray.GetPoint(t);
+            var at = ray.GetPoint(best = t);
             hit = new RaycastHit { collider = c, distance = t, point = t > 0f ? at + (center - at).normalized * castRadius : at };
         }
-        return !(hit.collider is null);
+        return hit.collider is not null;
     }
 }

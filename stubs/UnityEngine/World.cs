@@ -34,6 +34,7 @@ public static class World
     public static void Unload()
     {
         foreach (var g in objects.Where(g => g.transform.parentT is null).ToList()) Destroy(g);
+        objects.ForEach(g => g.destroyed = true); // made by OnDestroy calls
         objects.Clear();
         coroutines.Clear();
         Time.time = Time.deltaTime = 0f;
