@@ -8,13 +8,13 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InCubic, OutCubic, InOutCubic, OutQuad }
+    public enum Ease { InCubic, OutCubic, OutQuad }
 
     public abstract class Tween
     {
         internal TweenCallback onComplete;
         internal Ease ease = Ease.OutQuad;
-        internal bool killed, done, started, nested;
+        internal bool done, started, nested;
         internal int born = Time.frameCount;
 
         internal abstract bool Alive { get; }
@@ -28,10 +28,6 @@ namespace DG.Tweening
             onComplete?.Invoke();
             return over;
         }
-
-        public void Kill() => killed = true;
-        public bool IsActive() => !killed && !done;
-        public bool IsPlaying() => IsActive() && started;
     }
 
     public sealed class Tweener : Tween
@@ -72,10 +68,8 @@ namespace DG.Tweening
         {
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1 - (1 - t) * (1 - t) * (1 - t);
-                case Ease.InOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - (2 - 2 * t) * (2 - 2 * t) * (2 - 2 * t) / 2;
                 default: return 1 - (1 - t) * (1 - t); // OutQuad, DOTween's default
             }
         }
@@ -98,16 +92,11 @@ namespace DG.Tweening
 
         internal override float Advance(float dt)
         {
-            started = true;
             while (_current < _tweens.Count)
             {
-                var t = _tweens[_current];
-                if (!t.killed)
-                {
-                    dt = t.Advance(dt);
-                    if (dt < 0)
-                        return -1;
-                }
+                dt = _tweens[_current].Advance(dt);
+                if (dt < 0)
+                    return -1;
                 _current++;
             }
             return Finish(dt);
@@ -137,7 +126,7 @@ namespace DG.Tweening
         {
             foreach (var t in Tweens.ToArray())
             {
-                if (t.killed || t.done || t.nested || !t.Alive)
+                if (t.done || t.nested || !t.Alive)
                     Tweens.Remove(t);
                 else if (t.born != Time.frameCount && t.Advance(dt) >= 0)
                     Tweens.Remove(t);

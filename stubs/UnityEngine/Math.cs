@@ -1,7 +1,6 @@
-// Stand-in for Unity's UnityEngine engine API (not served by any registry): Vector3, Vector2, Quaternion, Mathf, Random, Color (Unity's conventions: left-handed, Y up, Z forward).
+// Stand-in for Unity's UnityEngine engine API (not served by any registry): Vector3, Quaternion, Mathf, Random, Color (Unity's conventions: left-handed, Y up, Z forward).
 using System;
 using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine;
 
@@ -10,23 +9,19 @@ public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public Vector3(float x, float y) : this(x, y, 0f) { }
     public static Vector3 zero => new(0, 0, 0); public static Vector3 one => new(1, 1, 1);
     public static Vector3 up => new(0, 1, 0); public static Vector3 down => new(0, -1, 0);
     public static Vector3 forward => new(0, 0, 1); public static Vector3 back => new(0, 0, -1);
-    public static Vector3 left => new(-1, 0, 0); public static Vector3 right => new(1, 0, 0);
+    public static Vector3 right => new(1, 0, 0);
     public float sqrMagnitude => x * x + y * y + z * z;
     public float magnitude => (float)Math.Sqrt(sqrMagnitude);
     public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public void Normalize() => this = normalized;
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => new(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
     public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
     public override int GetHashCode() => HashCode.Combine(x, y, z);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
@@ -34,29 +29,6 @@ public struct Vector3
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
     public static Vector3 Cross(Vector3 a, Vector3 b) => new(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-    public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
-    public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-    {
-        var d = target - current; float m = d.magnitude;
-        return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-    }
-}
-
-[Serializable]
-public struct Vector2
-{
-    public float x, y;
-    public Vector2(float x, float y) { this.x = x; this.y = y; }
-    public static Vector2 operator +(Vector2 a, Vector2 b) => new(a.x + b.x, a.y + b.y);
-    public static Vector2 operator -(Vector2 a, Vector2 b) => new(a.x - b.x, a.y - b.y);
-    public static Vector2 operator *(Vector2 a, float d) => new(a.x * d, a.y * d);
-    public static Vector2 operator /(Vector2 a, float d) => new(a.x / d, a.y / d);
-    public static bool operator ==(Vector2 a, Vector2 b) => (a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) < 9.99999944E-11f;
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public static implicit operator Vector3(Vector2 v) => new(v.x, v.y, 0f);
-    public static implicit operator Vector2(Vector3 v) => new(v.x, v.y);
-    public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
-    public override int GetHashCode() => HashCode.Combine(x, y);
 }
 
 [Serializable]
@@ -123,11 +95,6 @@ public struct Quaternion
         float wa = (float)(Math.Sin((1 - t) * th) / sn), wb = (float)(Math.Sin(t * th) / sn);
         return new(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
     }
-    public static float Angle(Quaternion a, Quaternion b)
-    {
-        float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-        return d > 1f - 1e-6f ? 0f : (float)Math.Acos(d) * 2f * Mathf.Rad2Deg;
-    }
     public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); return n < 1e-12f ? identity : new(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
@@ -137,35 +104,21 @@ public struct Quaternion
         var u = new Vector3(q.x, q.y, q.z);
         return 2f * Vector3.Dot(u, v) * u + (q.w * q.w - Vector3.Dot(u, u)) * v + 2f * q.w * Vector3.Cross(u, v);
     }
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
     public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
     public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 }
 
 public static class Mathf
 {
-    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Rad2Deg = 180f / PI, Epsilon = float.Epsilon, Infinity = float.PositiveInfinity;
-    public static int Abs(int v) => Math.Abs(v); public static float Abs(float v) => Math.Abs(v);
+    public const float PI = (float)Math.PI, Deg2Rad = PI / 180f, Infinity = float.PositiveInfinity;
+    public static int Abs(int v) => Math.Abs(v);
     public static int Min(int a, int b) => Math.Min(a, b); public static float Min(float a, float b) => Math.Min(a, b);
-    public static int Max(int a, int b) => Math.Max(a, b); public static float Max(float a, float b) => Math.Max(a, b);
-    public static int Min(params int[] v) => v.Length == 0 ? 0 : v.Min(); public static float Min(params float[] v) => v.Length == 0 ? 0 : v.Min();
-    public static int Max(params int[] v) => v.Length == 0 ? 0 : v.Max(); public static float Max(params float[] v) => v.Length == 0 ? 0 : v.Max();
-    public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
+    public static float Max(float a, float b) => Math.Max(a, b);
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
     public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-    public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float InverseLerp(float a, float b, float v) => a != b ? Clamp01((v - a) / (b - a)) : 0f;
-    public static float MoveTowards(float current, float target, float maxDelta) =>
-        Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta;
-    public static float Sqrt(float f) => (float)Math.Sqrt(f); public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
+    public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Sin(float f) => (float)Math.Sin(f); public static float Cos(float f) => (float)Math.Cos(f);
-    public static float Round(float f) => (float)Math.Round(f); public static int RoundToInt(float f) => (int)Math.Round(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f); public static int CeilToInt(float f) => (int)Math.Ceiling(f);
-    public static bool Approximately(float a, float b) => Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-    public static float Sign(float f) => f >= 0f ? 1f : -1f;
     public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-    public static float PingPong(float t, float length) => length - Math.Abs(Repeat(t, length * 2f) - length);
 }
 
 public static class Random
@@ -173,12 +126,6 @@ public static class Random
     static System.Random rng = new();
     public static void InitState(int seed) => rng = new System.Random(seed);
     public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : rng.Next(minInclusive, maxExclusive);
-    public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
-    public static float value => (float)(rng.Next() / (double)(int.MaxValue - 1));
-    public static Vector3 insideUnitSphere
-    {
-        get { while (true) { var v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); if (v.sqrMagnitude <= 1f) return v; } }
-    }
 }
 
 [Serializable]
@@ -186,7 +133,5 @@ public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color red => new(1, 0, 0); public static Color green => new(0, 1, 0); public static Color blue => new(0, 0, 1);
-    public static Color white => new(1, 1, 1); public static Color black => new(0, 0, 0); public static Color clear => new(0, 0, 0, 0);
-    public static Color yellow => new(1f, 0.92156863f, 0.015686275f);
+    public static Color red => new(1, 0, 0);
 }

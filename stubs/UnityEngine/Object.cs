@@ -14,7 +14,6 @@ public class Object
     string _name = "";
     public virtual string name { get => _name; set => _name = value; }
     public int GetInstanceID() => id;
-    internal void NewId() => id = ++lastId;
     public override string ToString() => name + " (" + GetType().FullName + ")";
     // Unity's fake null: a destroyed object equals null.
     static bool Same(Object a, Object b) => a is null ? b is null || b.destroyed : b is null ? a.destroyed : ReferenceEquals(a, b);
@@ -26,7 +25,6 @@ public class Object
 
     public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null);
     public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)World.Clone(original, parent);
-    public static Object Instantiate(Object original) => World.Clone(original, null);
     public static void Destroy(Object obj) => World.Destroy(obj);
     public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
     public static T[] FindObjectsOfType<T>(bool includeInactive = false) => World.Find(typeof(T), includeInactive).OfType<T>().ToArray();
@@ -41,7 +39,6 @@ public sealed class GameObject : Object
     public string tag { get; set; } = "Untagged";
     public int layer { get; set; }
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name)
     {
         this.name = name;
@@ -58,9 +55,6 @@ public sealed class GameObject : Object
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
     public Component AddComponent(Type type)
     {
-        foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (var t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                if (t != null && GetComponent(t) is null) AddComponent(t);
         var c = AddRaw(type);
         c.Sync();
         return c;
@@ -75,8 +69,6 @@ public sealed class GameObject : Object
     }
 
     public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-    public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
     IEnumerable<GameObject> Tree(bool inactive) => !inactive && !activeInHierarchy ? Enumerable.Empty<GameObject>()
@@ -89,13 +81,9 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public override string name { get => gameObject?.name; set => gameObject.name = value; }
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
     public bool CompareTag(string tag) => gameObject.CompareTag(tag);
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
-    public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-    public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
     internal virtual bool On => true;
     // Brings Awake/OnEnable/OnDisable in line with the object's state, as Unity does.
@@ -122,28 +110,19 @@ public class MonoBehaviour : Behaviour
     internal bool started;
     public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
     public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-    public void StopAllCoroutines() => World.StopCoroutines(this);
 }
 
 public class ScriptableObject : Object
 {
-    public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-    public static ScriptableObject CreateInstance(Type type)
-    {
-        var so = (ScriptableObject)Activator.CreateInstance(type, true);
-        World.Call(so, "Awake");
-        World.Call(so, "OnEnable");
-        return so;
-    }
+    public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
 }
 
 public sealed class Coroutine
 {
     internal MonoBehaviour owner;
-    internal readonly Stack<IEnumerator> stack = new();
+    internal IEnumerator routine;
     internal bool done;
     internal int startFrame;
-    internal Coroutine waitFor;
 }
 
 public class Transform : Component
@@ -177,12 +156,7 @@ public class Transform : Component
     }
     public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 forward => rotation * Vector3.forward;
-    public Vector3 right => rotation * Vector3.right;
-    public Vector3 up => rotation * Vector3.up;
-    public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
     public void SetAsLastSibling() { if (parentT is not null && parentT.children.Remove(this)) parentT.children.Add(this); }
     public void LookAt(Transform target) => LookAt(target.position);
     public void LookAt(Vector3 worldPosition) { var d = worldPosition - position; if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, Vector3.up); }
-    public void Translate(Vector3 translation) => position += rotation * translation; // Space.Self, Unity's default
 }

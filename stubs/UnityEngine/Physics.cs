@@ -17,19 +17,16 @@ public class SphereCollider : Collider
     internal override float Radius => radius;
 }
 
-[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
 public class CharacterController : Collider
 {
     public float radius { get; set; } = 0.5f;
     internal override float Radius => radius;
-    public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.None; }
+    public void Move(Vector3 motion) => transform.position += motion;
 }
 
-public class Collision(Collider collider) // the constructor is the host's: Unity makes these itself
+public class Collision
 {
-    public Collider collider { get; } = collider;
-    public GameObject gameObject => collider?.gameObject;
+    public Collider collider { get; }
 }
 
 public struct Ray(Vector3 origin, Vector3 direction)
@@ -37,15 +34,11 @@ public struct Ray(Vector3 origin, Vector3 direction)
     Vector3 dir = direction.normalized;
     public Vector3 origin { get; set; } = origin;
     public Vector3 direction { get => dir; set => dir = value.normalized; }
-    public Vector3 GetPoint(float distance) => origin + dir * distance;
 }
 
 public struct RaycastHit
 {
     public Collider collider { get; internal set; }
-    public Vector3 point { get; set; }
-    public float distance { get; set; }
-    public Transform transform => collider?.transform;
 }
 
 [Serializable]
@@ -54,7 +47,6 @@ public struct LayerMask
     [SerializeField] int m_Mask;
     static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null };
     static readonly List<string> added = new();
-    public int value { get => m_Mask; set => m_Mask = value; }
     public static implicit operator int(LayerMask mask) => mask.m_Mask;
     public static implicit operator LayerMask(int mask) => new() { m_Mask = mask };
     // Unity's built-in names, then each new name on the next free layer from 8, in the order first asked (-1 past 31).
@@ -69,7 +61,6 @@ public struct LayerMask
             return i < 0 ? -1 : 8 + i;
         }
     }
-    public static string LayerToName(int layer) => layer is >= 0 and < 8 ? names[layer] ?? "" : layer - 8 < added.Count && layer >= 8 ? added[layer - 8] : "";
     public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 }
 
@@ -79,11 +70,7 @@ public static class Physics
         .SelectMany(g => g.comps).OfType<Collider>().Where(c => c.enabled).ToList();
 
     public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) => Cast(ray, 0f, out hit, maxDistance, layerMask);
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-        Cast(new Ray(origin, direction), 0f, out hit, maxDistance, layerMask);
     public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) => Cast(ray, radius, out hit, maxDistance, layerMask);
-    public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1) =>
-        Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask);
     public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
         Colliders(layerMask).Where(c => Vector3.Distance(c.transform.position, position) <= c.Radius + radius).ToArray();
 
@@ -102,8 +89,8 @@ public static class Physics
                 t = b - Mathf.Sqrt(r * r - d2);
             }
             if (t > maxDistance || t >= best) continue;
-            var at = ray.GetPoint(best = t);
-            hit = new RaycastHit { collider = c, distance = t, point = t > 0f ? at + (center - at).normalized * castRadius : at };
+            best = t;
+            hit = new RaycastHit { collider = c };
         }
         return hit.collider is not null;
     }

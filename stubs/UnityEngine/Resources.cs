@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using UnityEngine.Serialization;
 
 namespace UnityEngine;
 
@@ -24,8 +23,6 @@ public static class Resources
         {
             asset = (Object)Activator.CreateInstance(type, true);
             JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
-            World.Call(asset, "Awake");
-            World.Call(asset, "OnEnable");
         }
         else if (type == typeof(Sprite) || type == typeof(AudioClip)) asset = (Object)Activator.CreateInstance(type); // blank placeholder art / sound
         if (asset is null) return null;
@@ -42,15 +39,9 @@ public static class JsonUtility
         ObjectCreationHandling = ObjectCreationHandling.Replace,
         ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
     };
-    public static string ToJson(object obj, bool prettyPrint = false) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-    public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-    public static object FromJson(string json, Type type) => typeof(Object).IsAssignableFrom(type)
-        ? throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'")
-        : string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings);
     public static void FromJsonOverwrite(string json, object objectToOverwrite) { if (!string.IsNullOrEmpty(json)) JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
 
-    // Unity's rules: public and [SerializeField] fields (not static, readonly or [NonSerialized]) of serializable types; no properties;
-    // a field is also read under its [FormerlySerializedAs] names.
+    // Unity's rules: public and [SerializeField] fields (not static, readonly or [NonSerialized]) of serializable types; no properties.
     sealed class UnityFields : DefaultContractResolver
     {
         static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || !typeof(Object).IsAssignableFrom(t) && !t.IsAbstract && !t.IsArray
@@ -74,9 +65,6 @@ public static class JsonUtility
             {
                 var p = props.First(x => x.UnderlyingName == f.Name);
                 p.Readable = p.Writable = true;
-                foreach (var old in f.GetCustomAttributes<FormerlySerializedAsAttribute>())
-                    if (props.All(x => x.PropertyName != old.oldName))
-                        props.Add(new JsonProperty { PropertyName = old.oldName, UnderlyingName = f.Name, PropertyType = p.PropertyType, DeclaringType = p.DeclaringType, ValueProvider = p.ValueProvider, Writable = true });
             }
             return props;
         }

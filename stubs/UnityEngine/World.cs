@@ -15,7 +15,7 @@ public static class World
     static readonly Dictionary<(Type, string), MethodInfo> methods = new();
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-    /// <summary>Host entry: plays one frame: pending Starts, Updates, coroutine steps, LateUpdates.</summary>
+    /// <summary>Host entry: plays one frame: pending Starts, Updates, coroutine steps.</summary>
     public static void Frame(float deltaTime = 1f / 30f)
     {
         Time.frameCount++;
@@ -25,16 +25,15 @@ public static class World
         foreach (var b in bs) if (b.enabledLive && !b.started) { b.started = true; Call(b, "Start"); }
         foreach (var b in bs) if (b.enabledLive && b.started) Call(b, "Update");
         foreach (var c in coroutines.ToList())
-            if (!c.done && c.startFrame != Time.frameCount && (c.waitFor == null || c.waitFor.done)) { c.waitFor = null; Step(c); }
+            if (!c.done && c.startFrame != Time.frameCount) Step(c);
         coroutines.RemoveAll(c => c.done);
-        foreach (var b in bs) if (b.enabledLive && b.started) Call(b, "LateUpdate");
     }
 
     /// <summary>Host entry: a new empty world (everything destroyed; time, counters and loaded assets reset).</summary>
     public static void Unload()
     {
         foreach (var g in objects.Where(g => g.transform.parentT is null).ToList()) Destroy(g);
-        objects.ForEach(g => g.destroyed = true); // made by OnDestroy calls
+        objects.ForEach(g => g.destroyed = true); // made by OnDisable calls
         objects.Clear();
         coroutines.Clear();
         Time.time = Time.deltaTime = 0f;
@@ -62,7 +61,7 @@ public static class World
                 m = t.GetMethods(All).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == 0 && !x.IsGenericMethodDefinition);
             methods[(type, name)] = m;
         }
-        try { if (m?.Invoke(target, null) is IEnumerator e && target is MonoBehaviour mb) mb.StartCoroutine(e); }
+        try { m?.Invoke(target, null); }
         catch (TargetInvocationException ex) { Debug.LogError(ex.InnerException); }
     }
 
@@ -74,27 +73,17 @@ public static class World
             Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
             return null;
         }
-        var c = new Coroutine { owner = owner, startFrame = Time.frameCount };
-        c.stack.Push(routine);
+        var c = new Coroutine { owner = owner, routine = routine, startFrame = Time.frameCount };
         coroutines.Add(c);
         Step(c);
         return c;
     }
 
-    // Runs to the next yield; a yielded IEnumerator runs nested, a yielded Coroutine is waited for, anything else waits a frame.
+    // Runs to the next yield; whatever is yielded waits a frame.
     static void Step(Coroutine c)
     {
-        while (!c.done)
-        {
-            if (c.stack.Count == 0) { c.done = true; return; }
-            var top = c.stack.Peek();
-            bool more;
-            try { more = top.MoveNext(); }
-            catch (Exception ex) { Debug.LogError(ex); c.done = true; return; }
-            if (!more) c.stack.Pop();
-            else if (top.Current is IEnumerator nested) c.stack.Push(nested);
-            else { c.waitFor = top.Current as Coroutine; return; }
-        }
+        try { if (!c.routine.MoveNext()) c.done = true; }
+        catch (Exception ex) { Debug.LogError(ex); c.done = true; }
     }
 
     internal static void StopCoroutines(Component owner)
@@ -119,7 +108,6 @@ public static class World
             foreach (var c in comps)
             {
                 StopCoroutines(c);
-                if (c.awoken && !c.destroyed) Call(c, "OnDestroy");
                 c.destroyed = true;
             }
             foreach (var x in tree) { x.destroyed = true; objects.Remove(x); }
@@ -130,15 +118,10 @@ public static class World
         {
             if (c.enabledLive) { c.enabledLive = false; Call(c, "OnDisable"); }
             StopCoroutines(c);
-            if (c.awoken) Call(c, "OnDestroy");
             c.destroyed = true;
             c.gameObject.comps.Remove(c);
         }
-        else
-        {
-            if (obj is ScriptableObject) { Call(obj, "OnDisable"); Call(obj, "OnDestroy"); }
-            obj.destroyed = true;
-        }
+        else obj.destroyed = true;
     }
 
     // ---- Instantiate: the clone's fields that point into the original point into the clone ----
@@ -146,31 +129,15 @@ public static class World
     {
         if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
         var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-        if (original is GameObject || original is Component)
-        {
-            var src = original as GameObject ?? ((Component)original).gameObject;
-            var root = Build(src, null, map); // an asset until placed: nothing runs while it is filled
-            root.name = src.name + "(Clone)";
-            foreach (var p in map.ToList()) if (p.Key is Component oc && oc is not Transform) CopyFields(oc, p.Value, map);
-            if (!parent) { root.transform.localPosition = src.transform.position; root.transform.localRotation = src.transform.rotation; }
-            else { root.transform.parentT = parent; parent.children.Add(root.transform); }
-            root.prefabRoot = false;
-            Refresh(root);
-            return (Object)map[original];
-        }
-        if (original is ScriptableObject so)
-        {
-            var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-            CopyFields(so, map[so] = copy, map);
-            copy.name = so.name + "(Clone)";
-            Call(copy, "Awake");
-            Call(copy, "OnEnable");
-            return copy;
-        }
-        var o = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-        o.NewId();
-        o.name = original.name + "(Clone)";
-        return o;
+        var src = original as GameObject ?? ((Component)original).gameObject;
+        var root = Build(src, null, map); // an asset until placed: nothing runs while it is filled
+        root.name = src.name + "(Clone)";
+        foreach (var p in map.ToList()) if (p.Key is Component oc && oc is not Transform) CopyFields(oc, p.Value, map);
+        if (!parent) { root.transform.localPosition = src.transform.position; root.transform.localRotation = src.transform.rotation; }
+        else { root.transform.parentT = parent; parent.children.Add(root.transform); }
+        root.prefabRoot = false;
+        Refresh(root);
+        return (Object)map[original];
     }
 
     static GameObject Build(GameObject src, Transform parent, Dictionary<object, object> map)

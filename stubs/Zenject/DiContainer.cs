@@ -16,10 +16,6 @@ namespace Zenject
     public class InjectContext
     {
         public DiContainer Container { get; internal set; }
-        /// <summary>The type of the object being built or injected (null for a direct Resolve).</summary>
-        public Type ObjectType { get; internal set; }
-        /// <summary>The type asked for.</summary>
-        public Type MemberType { get; internal set; }
     }
 
     internal class Binding
@@ -45,17 +41,6 @@ namespace Zenject
             B = binding;
         }
 
-        public ConcreteBinder<TContract> To<TConcrete>() where TConcrete : TContract => To(typeof(TConcrete));
-
-        public ConcreteBinder<TContract> To(Type concrete)
-        {
-            foreach (var c in B.Contracts)
-                if (!c.IsAssignableFrom(concrete))
-                    throw new ZenjectException($"Bind<{DiContainer.Name(c)}>().To<{DiContainer.Name(concrete)}>(): not assignable");
-            B.Concrete = concrete;
-            return this;
-        }
-
         public ConcreteBinder<TContract> FromInstance(TContract instance)
         {
             B.Make = _ => instance;
@@ -65,7 +50,7 @@ namespace Zenject
 
         public ConcreteBinder<TContract> FromMethod(Func<InjectContext, TContract> method)
         {
-            B.Make = target => method(new InjectContext { Container = _container, ObjectType = target, MemberType = B.Contracts[0] });
+            B.Make = _ => method(new InjectContext { Container = _container });
             return this;
         }
 
@@ -109,12 +94,6 @@ namespace Zenject
             return this;
         }
 
-        public ConcreteBinder<TContract> AsTransient()
-        {
-            B.Single = false;
-            return this;
-        }
-
         public ConcreteBinder<TContract> NonLazy()
         {
             B.NonLazy = true;
@@ -140,8 +119,6 @@ namespace Zenject
 
         public ConcreteBinder<T> Bind<T>() => new ConcreteBinder<T>(this, Add(typeof(T), new[] { typeof(T) }));
 
-        public ConcreteBinder<object> Bind(Type type) => new ConcreteBinder<object>(this, Add(type, new[] { type }));
-
         /// <summary>Binds T and every interface it implements to one provider.</summary>
         public ConcreteBinder<T> BindInterfacesAndSelfTo<T>() =>
             new ConcreteBinder<T>(this, Add(typeof(T), new[] { typeof(T) }.Concat(typeof(T).GetInterfaces())));
@@ -164,8 +141,6 @@ namespace Zenject
             _bindings.Add(b);
             return b;
         }
-
-        public bool HasBinding<T>() => Visible(typeof(T), null).Count > 0;
 
         /// <summary>Makes the NonLazy bindings (SceneContext calls it after installing).</summary>
         public void ResolveRoots()
@@ -242,8 +217,6 @@ namespace Zenject
         }
 
         // ---------- building and injecting ----------
-
-        public T Instantiate<T>() => (T)Instantiate(typeof(T));
 
         internal object Instantiate(Type type)
         {
@@ -355,8 +328,6 @@ namespace Zenject
             clone.SetActive(active);
             return clone;
         }
-
-        public T InstantiatePrefabForComponent<T>(Object prefab) => (T)InstantiatePrefabForComponent(typeof(T), prefab, null);
 
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parent) => (T)InstantiatePrefabForComponent(typeof(T), prefab, parent);
 

@@ -24,14 +24,6 @@ namespace Zenject
         protected TAction[] Listeners => _listeners.ToArray();
     }
 
-    public abstract class Signal<TSelf> : SignalBase<Action> where TSelf : Signal<TSelf>
-    {
-        public void Fire()
-        {
-            foreach (var l in Listeners) l();
-        }
-    }
-
     public abstract class Signal<TSelf, P1> : SignalBase<Action<P1>> where TSelf : Signal<TSelf, P1>
     {
         public void Fire(P1 p1)
