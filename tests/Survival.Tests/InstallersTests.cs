@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening;
 using EnemyNotificationSystem.Static;
 using Statistics;
-using Statistics.Models;
 using Statistics.Signals;
 using Survival.Ai.Raft;
 using Survival.Ai.Shark;
