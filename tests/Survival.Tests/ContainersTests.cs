@@ -112,6 +112,8 @@ namespace Survival.Tests
             Assert.False(cc.Put(2, T("Pickaxe"), 2));
             Assert.False(cc.Put(2, Item.None));
             Assert.False(cc.Put(2, T("Wood"), 0));
+            Assert.False(cc.Put(4, T("Stone")));
+            Assert.False(cc.Put(-1, T("Stone")));
             Assert.False(cc.Remove(1, T("Wood")));
             Assert.False(cc.Remove(3, T("Wood")));
             Assert.False(cc.Remove(-1, T("Wood")));
