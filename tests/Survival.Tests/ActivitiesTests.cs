@@ -6,6 +6,7 @@ using Survival.Ai.Shark;
 using Survival.Components;
 using Survival.Signals;
 using Survival.Windows;
+using Things.Enums;
 using Things.Models;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,9 @@ namespace Survival.Tests
 
             Assert.IsType<Pickaxe>(Press(_scene.Rock.transform.position));
             Assert.Equal(2, Count("Stone"));
+            var arms = Get<Arms>().GetComponent<Animator>();
+            Assert.Equal((int)ThingUse.Pickaxe, arms.GetInteger("Tool"));
+            Assert.True(arms.GetBool("Use"));
             Press(_scene.Rock.transform.position);
 
             Assert.Equal(4, Count("Stone"));
@@ -135,7 +139,7 @@ namespace Survival.Tests
         }
 
         [Fact]
-        public void HookThrownTooShortMisses()
+        public void HookMissesWhenThrownTooShortOrLeftForAWindow()
         {
             Take("Hook");
 
@@ -143,6 +147,15 @@ namespace Survival.Tests
 
             Assert.Equal((0, 0.0), (Count("Wood"), Statistic("hook.dropDistance")));
             Assert.True(_scene.Loot.gameObject.activeSelf);
+
+            Take("MetalHook");
+            Press(new Vector3(0, 0, 9), 1.5f);
+            Get<Hook>().IsActual(ScreenState.None);
+            Scene.Play(6f);
+            Assert.Equal(0, Count("Wood"));
+            Assert.True(_scene.Loot.gameObject.activeSelf);
+            Press(new Vector3(0, 0, 9), 6f);
+            Assert.Equal(3, Count("Wood"));
         }
 
         [Fact]

@@ -74,6 +74,7 @@ namespace Survival.Tests
             Assert.True(s.Storage.Cells[1].IsEmpty());
 
             Assert.False(s.Put(T("FishFresh"), 7));
+            Assert.Equal(4, s.Count(T("FishFresh")));
         }
 
         [Fact]
@@ -133,6 +134,9 @@ namespace Survival.Tests
             cc.Select(1);
             cc.Deselect();
             Assert.Null(cc.Selected());
+            cc.Put(2, T("Stone"));
+            cc.Put(3, T("Stone"));
+            Assert.Equal(-1, cc.FindFirstEmpty());
         }
 
         [Fact]

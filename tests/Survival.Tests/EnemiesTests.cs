@@ -63,6 +63,13 @@ namespace Survival.Tests
             Assert.False(bar.gameObject.activeSelf);
             Assert.True(enemy.GetObject == null);
             Assert.Throws<Exception>(() => Get<DamageManager>().DoDamage(new Damaged { Type = Damaged.EType.Building }));
+
+            var obj = _scene.Container.InstantiatePrefab(Get<UIModelEnemy>().Get("Zombie"));
+            var other = new ManagerShark();
+            other.SetObj(obj, "shark_icon");
+            Get<EnemyFabric>().AddManager(obj, other);
+            Get<DamageManager>().DoDamage(new Damaged { Type = Damaged.EType.Enemy, Uid = obj.GetInstanceID(), Value = 10 });
+            Assert.Equal(30f / 40f, obj.GetComponentInChildren<Slider>(true).value, 3);
         }
 
         [Fact]
@@ -86,9 +93,18 @@ namespace Survival.Tests
             Assert.Equal(zombie.GetObject.transform.position, looked);
 
             Get<EnemyDestroy>().Fire(zombie);
+            Scene.Play(0.1f);
+            Assert.Equal("shark_icon", icon.sprite.name);
+            panel.GetComponentInChildren<Button>(true).onClick.Invoke();
+            Assert.Equal(shark.transform.position, looked);
             shark.ApplyDamage();
             Scene.Play(0.1f);
             Assert.False(panel.IsActive);
+
+            Get<EnemyCreate>().Fire(zombie);
+            Get<EnemyCreate>().Fire(Zombie(new Vector3(0, 0, 4)));
+            Scene.Play(0.1f);
+            Assert.True(panel.IsActive);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Survival.Activities
         public void Draw(ThingType uid, ThingUse use)
         {
             gameObject.SetActive(true);
-            _animator.SetInteger("Use", (int)use);
+            _animator.SetInteger("Tool", (int)use);
         }
 
         public void Use(ThingUse use, Action onHit)

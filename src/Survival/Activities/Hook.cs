@@ -188,7 +188,7 @@ namespace Survival.Activities
             Debug.Log("[Hook] <color=red>Disable</color>");
             _use = false;
             if (_selected == null) return false;
-            if (_selected.Thing != null && _selected.Thing.Use == ThingUse.Hook) OnMiss();
+            if (_selected.Thing != null && (_selected.Thing.Use == ThingUse.Hook || _selected.Thing.Use == ThingUse.MetalHook)) OnMiss();
             _selected = null;
             return false;
         }

@@ -73,6 +73,8 @@ namespace EnemyNotificationSystem.Static
         {
             if (_enemyList.Count > 1)
             {
+                if (!_panel.IsActive)
+                    _panel.Show(true);
                 RefreshList();
                 var nearest = FindNearest();
                 if (_nearest != nearest)
@@ -80,7 +82,7 @@ namespace EnemyNotificationSystem.Static
             }
             else if (_enemyList.Count == 1)
             {
-                if (!_panel.IsActive)
+                if (!_panel.IsActive || _nearest != _enemyList[0])
                 {
                     _panel.Show(true);
                     RefreshNearest(_enemyList[0]);

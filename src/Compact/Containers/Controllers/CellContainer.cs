@@ -53,7 +53,7 @@ namespace Containers.Controllers
         public int FindFirstEmpty()
         {
             int count = Storage.Cells.Length;
-            int index = 0;
+            int index = -1;
             for (int i = 0; i < count; i++)
             {
                 if (Storage.Cells[i].IsEmpty())

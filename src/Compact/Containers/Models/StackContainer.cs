@@ -25,7 +25,7 @@ namespace Containers.Controllers
         /// <param name="count">Количество. В штуках (unit)</param>
         public bool Put(ThingType value, int count = 1)
         {
-            if (value.Is(Item.None) || count < 1) return false;
+            if (value.Is(Item.None) || count < 1 || !IsEnoughSpace(value, count)) return false;
 
             var item = _database.Get(value);
             if (item == null)

@@ -78,9 +78,11 @@ namespace DefaultNamespace.Survival.Ai.Enemy
         public void SetObj(GameObject obj, String icon)
         {
             _obj = obj;
+            _damageable = obj.GetComponent<global::Survival.Ai.Enemy.BaseDamageableView>();
             _model = new EnemyModel();
             _model.Icon = icon;
             _model.MaxHP = 40f;
+            _currentHp = _model.MaxHP;
         }
 
         public void DoDamage(float damage)
