@@ -29,14 +29,14 @@ namespace Survival.Activities
         private readonly Containers.Controllers.StackContainer _container;
         private readonly AddItem _addItem;
         private Containers.Models.Cell _selected;
-        private readonly global::Survival.Activities.Arms _arms;
+        private readonly Arms _arms;
         private readonly HideBeltBar _onHideBeltBar;
-        private readonly global::Survival.Signals.Swimming _onSwimming;
+        private readonly Signals.Swimming _onSwimming;
         private readonly StatisticsAdd _statisticsAdd;
         private readonly AddExpirience _addExpirience;
         private readonly TutorialStepDone _tutorialStepDone;
-        private readonly global::Other.UnityHelper _unityHelper;
-        private readonly global::Other.AudioPlayer _audioPlayer;
+        private readonly Other.UnityHelper _unityHelper;
+        private readonly Other.AudioPlayer _audioPlayer;
         private Action _hookDrop;
         private Action _hookPull;
         private Action _action;
@@ -62,11 +62,11 @@ namespace Survival.Activities
             Survival.Controllers.PickablesManager pickables, 
             Containers.Controllers.StackContainer container,
             AddItem addItem, 
-            global::Survival.Activities.Arms arms, 
+            Arms arms, 
             HideBeltBar onHideBeltBar, 
-            global::Survival.Signals.Swimming onSwimming,
+            Signals.Swimming onSwimming,
             ArmsData armsData,
-            global::Other.AudioPlayer audioPlayer, 
+            Other.AudioPlayer audioPlayer, 
             StatisticsAdd statisticsAdd,
             AddExpirience addExpirience,
             TutorialStepDone tutorialStepDone, 

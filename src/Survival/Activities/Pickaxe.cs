@@ -13,13 +13,13 @@ namespace Survival.Activities
     {
         private readonly StackContainer _container;
         private Containers.Models.Cell _selected;
-        private readonly global::Survival.Activities.Arms _arms;
+        private readonly Arms _arms;
         private readonly ArmsData _armsData;
         private readonly ResourcesManager _resourcesManager;
         private float _distance;
         private int _damage;
 
-        public Pickaxe(StackContainer container, global::Survival.Activities.Arms arms, ArmsData armsData, ResourcesManager resourcesManager)
+        public Pickaxe(StackContainer container, Arms arms, ArmsData armsData, ResourcesManager resourcesManager)
         {
             _container = container;
             _arms = arms;

@@ -18,7 +18,7 @@ namespace Survival.Activities
     {
         private readonly StackContainer _container;
         private Containers.Models.Cell _selected;
-        private readonly global::Survival.Activities.Arms _arms;
+        private readonly Arms _arms;
         private readonly ArmsData _armsData;
         private readonly ResourcesManager _resourcesManager;
         private readonly Shark _shark;
@@ -32,7 +32,7 @@ namespace Survival.Activities
         private bool _isCheck;
 
         public Spear(StackContainer container,
-            global::Survival.Activities.Arms arms,
+            Arms arms,
             ArmsData armsData,
             ResourcesManager resourcesManager,
             AudioPlayer audioPlayer, 
