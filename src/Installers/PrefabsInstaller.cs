@@ -119,9 +119,9 @@ namespace Installers
 
         private void BindControllWindow<T>(T prefab) where T : UnityEngine.Object
         {
-            if(prefab is MonoBehaviour)
+            if(prefab is MonoBehaviour behaviour)
             {
-                (prefab as MonoBehaviour).gameObject.SetActive(false);
+                behaviour.gameObject.SetActive(false);
             }
             Container.Bind<T>().FromMethod(x => prefab).WhenInjectedInto<UiControllerFactory<T>>();
             Container.Bind<T>().FromFactory<UiControllerFactory<T>>().AsSingle();
@@ -129,9 +129,9 @@ namespace Installers
 
         private void BindInterfaceWindow<T>(T prefab) where T : UnityEngine.Object
         {
-            if(prefab is MonoBehaviour)
+            if(prefab is MonoBehaviour behaviour)
             {
-                (prefab as MonoBehaviour).gameObject.SetActive(false);
+                behaviour.gameObject.SetActive(false);
             }
             Container.Bind<T>().FromMethod(x => prefab).WhenInjectedInto<UiInterfaceFactory<T>>();
             Container.Bind<T>().FromFactory<UiInterfaceFactory<T>>().AsSingle();

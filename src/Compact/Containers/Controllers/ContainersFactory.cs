@@ -304,7 +304,6 @@ namespace Containers.Controllers
             // Записи.
             playerJson.UidEntries = new string[_entries.Count];
             playerJson.Entries = new LongEntry[_entries.Count];
-            i = 0;
             foreach (var pair in _entries)
             {
                 playerJson.UidEntries[i] = pair.Key;

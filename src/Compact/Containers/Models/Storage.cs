@@ -74,7 +74,7 @@ namespace Containers.Models
         {
             get
             {
-                for (int i = 0, loopTo = Cells.Length; i < loopTo; i++)
+                for (int i = 0; i < Cells.Length; i++)
                 {
                     if (Cells[i].Selected)
                     {
@@ -96,7 +96,7 @@ namespace Containers.Models
         /// <param name="kind">Вещь</param>
         public Cell Find(ThingType kind)
         {
-            for (int p = 0, loopTo = Cells.Length; p < loopTo; p++)
+            for (int p = 0; p < Cells.Length; p++)
             {
                 if (Cells[p].Thing != null && Cells[p].Thing.Uid == kind)
                 {
@@ -111,7 +111,7 @@ namespace Containers.Models
         /// </summary>
         public void Clear()
         {
-            for (int s = 0, loopTo = Cells.Length; s < loopTo; s++)
+            for (int s = 0; s < Cells.Length; s++)
             {
                 Cells[s].Reset();
             }

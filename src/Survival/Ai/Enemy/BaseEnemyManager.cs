@@ -71,7 +71,7 @@ namespace DefaultNamespace.Survival.Ai.Enemy
         {
             if (uid != _obj.GetInstanceID()) return;
 
-            _markerForSequence = (int)type == 0 ? _sequence[_markerForSequence].TranstionWhenDone : _sequence[_markerForSequence].TranstionWhenFail;
+            _markerForSequence = type == TypeEndAction.Done ? _sequence[_markerForSequence].TranstionWhenDone : _sequence[_markerForSequence].TranstionWhenFail;
             ActionStart();
         }
 
