@@ -80,15 +80,15 @@ namespace Survival.Activities
             }
 
             _selected = _container.Selected();
-            var flag = _selected != null && _selected.Thing != null &&
+            var isToolSelected = _selected != null && _selected.Thing != null &&
                        _selected.Thing.Use == Things.Enums.ThingUse.FishingRod;
-            if (flag)
+            if (isToolSelected)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 UpdateAudioData(_selected.Thing.Uid.Uid);
             }
 
-            return flag;
+            return isToolSelected;
         }
 
         private void Disable()

@@ -107,15 +107,15 @@ namespace Survival.Activities
         {
             if (state != ScreenState.Base) return Disable();
             _selected = _container.Selected();
-            var flag = _selected != null && _selected.Thing != null && (_selected.Thing.Use == ThingUse.Hook ||
+            var isToolSelected = _selected != null && _selected.Thing != null && (_selected.Thing.Use == ThingUse.Hook ||
                        _selected.Thing.Use == ThingUse.MetalHook);
-            if (flag)
+            if (isToolSelected)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 UpdateAudioData(_selected.Thing.Uid.Uid);
             }
 
-            return flag;
+            return isToolSelected;
         }
 
         public void Act()

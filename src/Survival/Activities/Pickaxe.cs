@@ -43,15 +43,15 @@ namespace Survival.Activities
             }
             
             _selected = _container.Selected();
-            var flag = _selected != null && _selected.Thing != null && _selected.Thing.Use == Things.Enums.ThingUse.Pickaxe;
-            if (flag)
+            var isToolSelected = _selected != null && _selected.Thing != null && _selected.Thing.Use == Things.Enums.ThingUse.Pickaxe;
+            if (isToolSelected)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 _distance = _armsData.Get(_selected.Thing.Uid.ToString()).Distance;
                 _damage = _armsData.Get(_selected.Thing.Uid.ToString()).Damage;
             }
 
-            return flag;
+            return isToolSelected;
         }
 
         public void Act()

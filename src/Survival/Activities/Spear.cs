@@ -69,9 +69,9 @@ namespace Survival.Activities
             }
 
             _selected = _container.Selected();
-            var flag = _selected != null && _selected.Thing != null &&
+            var isToolSelected = _selected != null && _selected.Thing != null &&
                        _selected.Thing.Use == Things.Enums.ThingUse.Spear;
-            if (flag)
+            if (isToolSelected)
             {
                 _arms.Draw(_selected.Thing.Uid, _selected.Thing.Use);
                 UpdateAudioData(_selected.Thing.Uid.Uid);
@@ -79,7 +79,7 @@ namespace Survival.Activities
                 _damage = _armsData.Get(_selected.Thing.Uid.ToString()).Damage;
             }
 
-            return flag;
+            return isToolSelected;
         }
 
         public void Act()
